@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.ComponentModel;
 using System.Data;
 using System.IO;
@@ -51,6 +53,38 @@ namespace UltraGridExcelExporter.Tests
 			}
 		}
 
+		/// <summary>
+		/// The texts of a worksheet row's cells from column 0 to the last one, null where there is no cell.
+		/// </summary>
+		internal static string[] Texts(ISheet sheet, int row)
+		{
+			IRow sheetRow = sheet.GetRow(row);
+			int count = sheetRow == null ? 0 : Math.Max(0, (int)sheetRow.LastCellNum);
+			string[] texts = new string[count];
+
+			for (int column = 0; column < count; column++)
+			{
+				texts[column] = Text(sheet, row, column);
+			}
+
+			return texts;
+		}
+
+		/// <summary>
+		/// The worksheet's non-empty rows, each as its non-empty cell texts joined by commas, joined by slashes.
+		/// </summary>
+		internal static string Rows(ISheet sheet)
+		{
+			List<string> rows = new List<string>();
+
+			for (int row = 0; row <= sheet.LastRowNum; row++)
+			{
+				rows.Add(string.Join(",", Texts(sheet, row).Where(text => !string.IsNullOrEmpty(text))));
+			}
+
+			return string.Join("/", rows.Where(row => row.Length > 0));
+		}
+
 		internal static string Text(ISheet sheet, int row, int column)
 		{
 			ICell cell = sheet.GetRow(row)?.GetCell(column);
@@ -60,6 +94,29 @@ namespace UltraGridExcelExporter.Tests
 		internal static UltraGrid Grid(object dataSource)
 		{
 			return new UltraGrid { DataSource = dataSource };
+		}
+
+		/// <summary>
+		/// Customers (Id, Name: Ann, Bob) and their Orders (CustomerId, Amount: three orders of Ann's), related.
+		/// </summary>
+		internal static DataSet CustomersAndOrders()
+		{
+			DataSet dataSet = new DataSet();
+			DataTable customers = dataSet.Tables.Add("Customers");
+			customers.Columns.Add("Id", typeof(int));
+			customers.Columns.Add("Name", typeof(string));
+			customers.Rows.Add(1, "Ann");
+			customers.Rows.Add(2, "Bob");
+
+			DataTable orders = dataSet.Tables.Add("Orders");
+			orders.Columns.Add("CustomerId", typeof(int));
+			orders.Columns.Add("Amount", typeof(double));
+			orders.Rows.Add(1, 10.5);
+			orders.Rows.Add(1, 20);
+			orders.Rows.Add(1, 30);
+
+			dataSet.Relations.Add("CustomerOrders", customers.Columns["Id"], orders.Columns["CustomerId"]);
+			return dataSet;
 		}
 
 		/// <summary>
