@@ -136,5 +136,21 @@ namespace UltraGridExcelExporter.Tests
 
 			return table;
 		}
+
+		/// <summary>
+		/// Six orders of customers in two countries (DE: Ann 10, 30, 1; FR: Bob 20, Cid 5, Bob 7), in mixed order.
+		/// </summary>
+		internal static DataTable OrdersByCountry()
+		{
+			DataTable table = Orders("Ann", 10, "Bob", 20, "Ann", 30, "Cid", 5, "Bob", 7, "Ann", 1);
+			table.Columns.Add("Country", typeof(string));
+
+			foreach (DataRow row in table.Rows)
+			{
+				row["Country"] = (string)row["Customer"] == "Ann" ? "DE" : "FR";
+			}
+
+			return table;
+		}
 	}
 }
