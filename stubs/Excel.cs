@@ -15,8 +15,9 @@ namespace Infragistics.Excel
 	#region Enums
 
 	/// <summary>
-	/// How the colours of a workbook reach its palette: Serialized adds each colour to the palette (the nearest standard
-	/// colour once the palette is full); StandardPalette takes the nearest colour of the standard palette.
+	/// How the colours of a workbook reach its palette: Serialized puts each colour into the palette, over the standard
+	/// colours from the last one down (the nearest colour once all 56 are taken); StandardPalette takes the nearest
+	/// colour of the standard palette.
 	/// </summary>
 	public enum WorkbookPaletteMode
 	{
@@ -76,6 +77,7 @@ namespace Infragistics.Excel
 		private HSSFWorkbook hssfWorkbook = new HSSFWorkbook();
 		private Hashtable styles = new Hashtable();
 		private Hashtable fonts = new Hashtable();
+		private short nextPaletteIndex = 0x3F;
 
 		/// <summary>
 		/// Creates an empty workbook.
@@ -206,16 +208,10 @@ namespace Infragistics.Excel
 			HSSFPalette palette = this.hssfWorkbook.GetCustomPalette();
 			HSSFColor found = palette.FindColor(color.R, color.G, color.B);
 
-			if (found == null && this.PaletteMode == WorkbookPaletteMode.Serialized)
+			if (found == null && this.PaletteMode == WorkbookPaletteMode.Serialized && this.nextPaletteIndex >= 0x08)
 			{
-				try
-				{
-					found = palette.AddColor(color.R, color.G, color.B);
-				}
-				catch (Exception)
-				{
-					// the palette is full
-				}
+				palette.SetColorAtIndex(this.nextPaletteIndex, color.R, color.G, color.B);
+				found = palette.GetColor(this.nextPaletteIndex--);
 			}
 
 			return (found ?? palette.FindSimilarColor(color.R, color.G, color.B)).Indexed;
