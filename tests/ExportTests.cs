@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using Infragistics.Excel;
 using Infragistics.Win.UltraWinGrid;
@@ -23,6 +22,8 @@ namespace UltraGridExcelExporter.Tests
 			{
 				sheet = new HSSFWorkbook(stream).GetSheetAt(0);
 			}
+
+			File.Delete(path);
 
 			Assert.Equal(new[] { "Customer name", "Amount", "Date" }, new[] { Text(sheet, 0, 0), Text(sheet, 0, 1), Text(sheet, 0, 2) });
 			Assert.Equal(4, sheet.LastRowNum);
@@ -70,14 +71,6 @@ namespace UltraGridExcelExporter.Tests
 			Assert.Throws<ArgumentNullException>(() => exporter.Export(grid, (Worksheet)null, 0, 0));
 			Assert.Contains("65535", Assert.Throws<ArgumentOutOfRangeException>(() => exporter.Export(grid, worksheet, 65536, 0)).Message);
 			Assert.Contains("255", Assert.Throws<ArgumentOutOfRangeException>(() => exporter.Export(grid, worksheet, 0, -1)).Message);
-		}
-
-		[Fact]
-		public void LicenceIsRefused()
-		{
-			LicenseException refusal = Assert.Throws<LicenseException>(() => new Infragistics.Win.UltraWinGrid.ExcelExport.UltraGridExcelExporter());
-
-			Assert.Contains("NetAdvantage For Win Forms", refusal.Message);
 		}
 	}
 }

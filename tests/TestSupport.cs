@@ -47,9 +47,16 @@ namespace UltraGridExcelExporter.Tests
 			string path = Path.GetTempFileName();
 			BIFF8Writer.WriteWorkbookToFile(workbook, path);
 
-			using (FileStream stream = File.OpenRead(path))
+			try
 			{
-				return new HSSFWorkbook(stream).GetSheetAt(0);
+				using (FileStream stream = File.OpenRead(path))
+				{
+					return new HSSFWorkbook(stream).GetSheetAt(0);
+				}
+			}
+			finally
+			{
+				File.Delete(path);
 			}
 		}
 
