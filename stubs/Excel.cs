@@ -95,7 +95,22 @@ namespace Infragistics.Excel
 		/// <summary>
 		/// The active worksheet: the first one added, until another is set.
 		/// </summary>
-		public Worksheet ActiveWorksheet { get; set; }
+		public Worksheet ActiveWorksheet { get; private set; }
+
+		/// <summary>
+		/// Adds a worksheet to the workbook; the first one becomes the active worksheet.
+		/// </summary>
+		internal Worksheet AddWorksheet(string name)
+		{
+			Worksheet worksheet = new Worksheet(this, this.hssfWorkbook.CreateSheet(name));
+
+			if (this.ActiveWorksheet == null)
+			{
+				this.ActiveWorksheet = worksheet;
+			}
+
+			return worksheet;
+		}
 
 		public IWorksheetCellFormat CreateNewWorksheetCellFormat()
 		{
@@ -221,10 +236,9 @@ namespace Infragistics.Excel
 	/// <summary>
 	/// The worksheets of a workbook.
 	/// </summary>
-	public class WorksheetCollection : IEnumerable
+	public class WorksheetCollection
 	{
 		private Workbook workbook;
-		private List<Worksheet> worksheets = new List<Worksheet>();
 
 		internal WorksheetCollection(Workbook workbook)
 		{
@@ -236,28 +250,7 @@ namespace Infragistics.Excel
 		/// </summary>
 		public Worksheet Add(string name)
 		{
-			Worksheet worksheet = new Worksheet(this.workbook, this.workbook.HssfWorkbook.CreateSheet(name));
-			this.worksheets.Add(worksheet);
-
-			if (this.workbook.ActiveWorksheet == null)
-			{
-				this.workbook.ActiveWorksheet = worksheet;
-			}
-
-			return worksheet;
-		}
-
-		public int Count
-		{
-			get
-			{
-				return this.worksheets.Count;
-			}
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return this.worksheets.GetEnumerator();
+			return this.workbook.AddWorksheet(name);
 		}
 	}
 
@@ -296,14 +289,6 @@ namespace Infragistics.Excel
 		}
 
 		public Workbook Workbook { get; }
-
-		public string Name
-		{
-			get
-			{
-				return this.Sheet.SheetName;
-			}
-		}
 
 		public WorksheetRowCollection Rows { get; }
 
@@ -371,10 +356,6 @@ namespace Infragistics.Excel
 		/// </summary>
 		public int OutlineLevel
 		{
-			get
-			{
-				return this.row.OutlineLevel;
-			}
 			set
 			{
 				while (this.row.OutlineLevel < value)
@@ -549,10 +530,6 @@ namespace Infragistics.Excel
 		/// </summary>
 		public object Value
 		{
-			get
-			{
-				return this.value;
-			}
 			set
 			{
 				this.value = value;

@@ -165,9 +165,6 @@ namespace Infragistics.Win.UltraWinGrid
 			this.ChildBands = new UltraGridChildBand[0];
 		}
 
-		public UltraGridColumn Column { get; }
-		public object Value { get; }
-
 		/// <summary>
 		/// The rows of the group: data rows, or the next level's group-by rows.
 		/// </summary>
@@ -188,6 +185,9 @@ namespace Infragistics.Win.UltraWinGrid
 				return this.Hidden;
 			}
 		}
+
+		private UltraGridColumn Column { get; }
+		private object Value { get; }
 
 		public override string Description
 		{
@@ -268,8 +268,8 @@ namespace Infragistics.Win.UltraWinGrid
 			this.ParentRow = parentRow;
 		}
 
-		public UltraGridBand Band { get; }
-		public UltraGridRow ParentRow { get; }
+		internal UltraGridBand Band { get; }
+		internal UltraGridRow ParentRow { get; }
 
 		public int VisibleRowCount
 		{
@@ -346,9 +346,9 @@ namespace Infragistics.Win.UltraWinGrid
 			this.Column = column;
 		}
 
-		public UltraGridColumn Column { get; }
 		public bool Hidden { get; set; }
 		public Activation Activation { get; set; }
+		private UltraGridColumn Column { get; }
 		public Appearance Appearance { get; } = new Appearance();
 
 		public object ValueListResolved
@@ -417,8 +417,8 @@ namespace Infragistics.Win.UltraWinGrid
 			this.DisplayFormat = summaryType + " = {0}";
 		}
 
-		public SummaryType SummaryType { get; }
-		public UltraGridColumn SourceColumn { get; }
+		internal SummaryType SummaryType { get; }
+		internal UltraGridColumn SourceColumn { get; }
 		public SummaryPosition SummaryPosition { get; set; }
 		public SummaryDisplayAreas SummaryDisplayArea { get; set; } = SummaryDisplayAreas.Default;
 		public string DisplayFormat { get; set; }
@@ -447,7 +447,7 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		public SummarySettings SummarySettings { get; }
-		public object Value { get; }
+		private object Value { get; }
 
 		public string SummaryText
 		{

@@ -41,8 +41,6 @@ namespace Infragistics.Win.UltraWinGrid
 	public enum Activation
 	{
 		AllowEdit,
-		ActivateOnly,
-		NoEdit,
 		Disabled
 	}
 
@@ -101,7 +99,6 @@ namespace Infragistics.Win.UltraWinGrid
 	/// </summary>
 	public class UltraGrid : IGridDesignInfo
 	{
-		private object dataSource;
 		private RowsCollection rows;
 		private Hashtable dataRows = new Hashtable();
 
@@ -114,13 +111,8 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public object DataSource
 		{
-			get
-			{
-				return this.dataSource;
-			}
 			set
 			{
-				this.dataSource = value;
 				this.DisplayLayout.Bands.Clear();
 				this.dataRows.Clear();
 				this.rows = null;
@@ -369,7 +361,6 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		public UltraGridLayout Layout { get; }
-		public UltraGridBand ParentBand { get; }
 		public HeaderBase Header { get; }
 		public ColumnsCollection Columns { get; } = new ColumnsCollection();
 		public SortedColumnsCollection SortedColumns { get; }
@@ -385,6 +376,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public string SummaryFooterCaption { get; set; } = "Summaries";
 		public bool SummaryFooterCaptionVisible { get; set; } = true;
 		public Appearance SummaryFooterAppearance { get; } = new Appearance();
+		internal UltraGridBand ParentBand { get; }
 		internal DataTable Table { get; }
 		internal DataRelation ParentRelation { get; }
 
@@ -476,7 +468,7 @@ namespace Infragistics.Win.UltraWinGrid
 		public Activation CellActivation { get; set; }
 		public Appearance CellAppearance { get; } = new Appearance();
 		public RowLayoutColumnInfo RowLayoutColumnInfo { get; } = new RowLayoutColumnInfo();
-		public bool IsGroupByColumn { get; internal set; }
+		internal bool IsGroupByColumn { get; set; }
 		internal bool SortDescending { get; set; }
 
 		/// <summary>
@@ -528,10 +520,10 @@ namespace Infragistics.Win.UltraWinGrid
 		}
 
 		public UltraGridBand Band { get; }
-		public UltraGridColumn Column { get; }
 		public string Caption { get; set; }
 		public Appearance Appearance { get; } = new Appearance();
 		public ColScrollRegion ExclusiveColScrollRegion { get; set; }
+		internal UltraGridColumn Column { get; }
 
 		public void ResolveAppearance(ref AppearanceData appData, AppearancePropFlags flags)
 		{

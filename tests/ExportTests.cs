@@ -42,10 +42,11 @@ namespace UltraGridExcelExporter.Tests
 
 			Workbook workbook = exporter.Export(Grid(Orders("Ann", 10)));
 
-			Assert.Equal(1, workbook.Worksheets.Count);
-			Assert.Equal("Sheet1", workbook.ActiveWorksheet.Name);
+			ISheet sheet = Read(workbook);
+			Assert.Equal(1, sheet.Workbook.NumberOfSheets);
+			Assert.Equal("Sheet1", sheet.SheetName);
 			Assert.Equal(WorkbookPaletteMode.StandardPalette, workbook.PaletteMode);
-			Assert.Equal("Ann", Text(Read(workbook), 1, 0));
+			Assert.Equal("Ann", Text(sheet, 1, 0));
 		}
 
 		[Fact]
@@ -56,7 +57,7 @@ namespace UltraGridExcelExporter.Tests
 
 			Workbook empty = new Workbook(WorkbookPaletteMode.Serialized);
 			Assert.Same(empty, exporter.Export(grid, empty));
-			Assert.Equal("Sheet1", empty.ActiveWorksheet.Name);
+			Assert.Equal("Sheet1", Read(empty).SheetName);
 
 			Workbook workbook = new Workbook(WorkbookPaletteMode.Serialized);
 			Worksheet worksheet = workbook.Worksheets.Add("Data");
