@@ -12,6 +12,10 @@ using Infragistics.Win.UltraWinGrid.ExcelExport;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
 
+// NPOI (its date-format cache) and Mono (type descriptors, licence contexts) keep static state that tests running in
+// parallel would share.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace UltraGridExcelExporter.Tests
 {
 	internal static class TestSupport
