@@ -78,6 +78,7 @@ namespace Infragistics.Excel
 		private Hashtable styles = new Hashtable();
 		private Hashtable fonts = new Hashtable();
 		private short nextPaletteIndex = 0x3F;
+		private HashSet<short> usedPaletteIndexes = new HashSet<short>();
 
 		/// <summary>
 		/// Creates an empty workbook.
@@ -223,13 +224,21 @@ namespace Infragistics.Excel
 			HSSFPalette palette = this.hssfWorkbook.GetCustomPalette();
 			HSSFColor found = palette.FindColor(color.R, color.G, color.B);
 
+			// a new colour never takes the entry of a colour already handed out
+			while (found == null && this.usedPaletteIndexes.Contains(this.nextPaletteIndex))
+			{
+				this.nextPaletteIndex--;
+			}
+
 			if (found == null && this.PaletteMode == WorkbookPaletteMode.Serialized && this.nextPaletteIndex >= 0x08)
 			{
 				palette.SetColorAtIndex(this.nextPaletteIndex, color.R, color.G, color.B);
 				found = palette.GetColor(this.nextPaletteIndex--);
 			}
 
-			return (found ?? palette.FindSimilarColor(color.R, color.G, color.B)).Indexed;
+			found = found ?? palette.FindSimilarColor(color.R, color.G, color.B);
+			this.usedPaletteIndexes.Add(found.Indexed);
+			return found.Indexed;
 		}
 	}
 
@@ -298,6 +307,16 @@ namespace Infragistics.Excel
 
 		internal ISheet Sheet { get; }
 
+		/// <summary>
+		/// The indexes of the columns whose width has been set.
+		/// </summary>
+		internal HashSet<int> ColumnsWithWidth { get; } = new HashSet<int>();
+
+		/// <summary>
+		/// The indexes of the rows whose height has been set.
+		/// </summary>
+		internal HashSet<int> RowsWithHeight { get; } = new HashSet<int>();
+
 		internal WorksheetCell GetCell(IRow row, int columnIndex)
 		{
 			long key = ((long)row.RowNum << 8) + columnIndex;
@@ -358,6 +377,9 @@ namespace Infragistics.Excel
 		{
 			set
 			{
+				// Excel keeps at most seven outline levels
+				value = Math.Min(value, 7);
+
 				while (this.row.OutlineLevel < value)
 				{
 					this.worksheet.Sheet.GroupRow(this.row.RowNum, this.row.RowNum);
@@ -382,16 +404,17 @@ namespace Infragistics.Excel
 		}
 
 		/// <summary>
-		/// The height of the row in twips.
+		/// The height of the row in twips; -1 while nothing has set it.
 		/// </summary>
 		public int Height
 		{
 			get
 			{
-				return this.row.Height;
+				return this.worksheet.RowsWithHeight.Contains(this.row.RowNum) ? this.row.Height : -1;
 			}
 			set
 			{
+				this.worksheet.RowsWithHeight.Add(this.row.RowNum);
 				this.row.Height = (short)value;
 			}
 		}
@@ -413,7 +436,7 @@ namespace Infragistics.Excel
 		{
 			get
 			{
-				return new WorksheetColumn(this.worksheet.Sheet, index);
+				return new WorksheetColumn(this.worksheet, index);
 			}
 		}
 	}
@@ -423,27 +446,28 @@ namespace Infragistics.Excel
 	/// </summary>
 	public class WorksheetColumn
 	{
-		private ISheet sheet;
+		private Worksheet worksheet;
 		private int index;
 
-		internal WorksheetColumn(ISheet sheet, int index)
+		internal WorksheetColumn(Worksheet worksheet, int index)
 		{
-			this.sheet = sheet;
+			this.worksheet = worksheet;
 			this.index = index;
 		}
 
 		/// <summary>
-		/// The width of the column in 256ths of the width of a character (at most 255 characters).
+		/// The width of the column in 256ths of the width of a character (at most 255 characters); -1 while nothing has set it.
 		/// </summary>
 		public int Width
 		{
 			get
 			{
-				return this.sheet.GetColumnWidth(this.index);
+				return this.worksheet.ColumnsWithWidth.Contains(this.index) ? this.worksheet.Sheet.GetColumnWidth(this.index) : -1;
 			}
 			set
 			{
-				this.sheet.SetColumnWidth(this.index, Math.Min(value, 255 * 256));
+				this.worksheet.ColumnsWithWidth.Add(this.index);
+				this.worksheet.Sheet.SetColumnWidth(this.index, Math.Min(value, 255 * 256));
 			}
 		}
 	}

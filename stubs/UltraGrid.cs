@@ -213,10 +213,15 @@ namespace Infragistics.Win.UltraWinGrid
 		{
 			RowsCollection rows = new RowsCollection(band, parentRow);
 
+			// nulls sort before the other values (after them when descending)
+			Comparer<object> comparer = Comparer<object>.Create((x, y) => (x is DBNull) != (y is DBNull)
+				? (x is DBNull ? -1 : 1)
+				: (x is DBNull ? 0 : Comparer<object>.Default.Compare(x, y)));
+
 			foreach (UltraGridColumn sortedColumn in band.SortedColumns.AsEnumerable().Reverse())
 			{
 				Func<DataRow, object> value = dataRow => dataRow[sortedColumn.Key];
-				dataRows = sortedColumn.SortDescending ? dataRows.OrderByDescending(value, Comparer<object>.Default) : dataRows.OrderBy(value, Comparer<object>.Default);
+				dataRows = sortedColumn.SortDescending ? dataRows.OrderByDescending(value, comparer) : dataRows.OrderBy(value, comparer);
 			}
 
 			UltraGridColumn groupByColumn = band.SortedColumns.Where(column => column.IsGroupByColumn).ElementAtOrDefault(groupByLevel);
@@ -369,7 +374,12 @@ namespace Infragistics.Win.UltraWinGrid
 		public bool ColHeadersVisible { get; set; } = true;
 		public int ColHeaderLines { get; set; } = 1;
 		public bool Hidden { get; set; }
-		public int Indentation { get; set; }
+
+		/// <summary>
+		/// The indentation of the band's rows under their parent rows: -1 (the default) indents by the grid's default, 0 not at all.
+		/// </summary>
+		public int Indentation { get; set; } = -1;
+
 		public bool UseRowLayout { get; set; }
 		public RowLayoutLabelStyle RowLayoutLabelStyle { get; set; }
 		public bool AutoPreviewEnabled { get; set; }

@@ -37,10 +37,11 @@ namespace UltraGridExcelExporter.Tests
 			customer.CharacterCasing = CharacterCasing.Upper;
 			customer.CellMultiLine = DefaultableBoolean.True;
 			customer.Width = 200;
-			customer.Header.Appearance.BackColor = Color.Yellow;
+			customer.Header.Appearance.BackColor = Color.FromArgb(51, 51, 51);
 			grid.Rows[1].Appearance.BackColor = Color.White;
 			grid.Rows[1].Appearance.TextHAlign = HAlign.Right;
 			grid.Rows[1].Height = 40;
+			band.Columns["Amount"].Width = 35;
 			band.Columns["Amount"].CellActivation = Activation.Disabled;
 			band.Columns["Amount"].CellAppearance.BackColorDisabled = Color.Gray;
 			band.Columns["Date"].CharacterCasing = CharacterCasing.Lower;
@@ -71,10 +72,10 @@ namespace UltraGridExcelExporter.Tests
 			Assert.False(sheet.GetRow(1).GetCell(2).CellStyle.WrapText);
 
 			ICellStyle header = sheet.GetRow(0).GetCell(0).CellStyle;
-			Assert.Equal(new byte[] { 255, 255, 0 }, Rgb(sheet, header.FillForegroundColor));
+			Assert.Equal(new byte[] { 51, 51, 51 }, Rgb(sheet, header.FillForegroundColor));
 			Assert.True(header.WrapText);
 
-			Assert.Equal(2 * sheet.GetColumnWidth(1), sheet.GetColumnWidth(0));
+			Assert.Equal(new[] { 200 * 256 / 7, 35 * 256 / 7 }, new[] { sheet.GetColumnWidth(0), sheet.GetColumnWidth(1) });
 			Assert.Equal(2 * sheet.GetRow(1).Height, sheet.GetRow(2).Height);
 
 			UltraGrid lower = Grid(Orders("Ann", 10));

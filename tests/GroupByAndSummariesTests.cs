@@ -22,10 +22,10 @@ namespace UltraGridExcelExporter.Tests
 			Assert.Equal(new[] { france }, Texts(sheet, 0));
 			Assert.Equal(0, sheet.GetRow(0).OutlineLevel);
 			Assert.Equal(france.Length * 256, sheet.GetColumnWidth(0));
-			Assert.Equal("Customer name,Amount,Date,Country", string.Join(",", Texts(sheet, 2)));
-			Assert.Equal(new[] { "Bob", "20", "1/2/26", "FR" }, Texts(sheet, 3));
-			Assert.Equal(new[] { "Bob", "7", "1/5/26", "FR" }, Texts(sheet, 5));
-			Assert.Equal(new[] { "", "Sum = 32", "", "" }, Texts(sheet, 6));
+			Assert.Equal(new[] { null, "Customer name", "Amount", "Date", "Country" }, Texts(sheet, 2));
+			Assert.Equal(new[] { null, "Bob", "20", "1/2/26", "FR" }, Texts(sheet, 3));
+			Assert.Equal(new[] { null, "Bob", "7", "1/6/26", "FR" }, Texts(sheet, 5));
+			Assert.Equal(new[] { null, "", "Sum = 32", "", "" }, Texts(sheet, 6));
 
 			for (int row = 1; row <= 6; row++)
 			{
@@ -35,6 +35,10 @@ namespace UltraGridExcelExporter.Tests
 
 			Assert.Equal(new[] { "Country: DE (3 items) Sum = 41" }, Texts(sheet, 8));
 			Assert.Equal(0, sheet.GetRow(8).OutlineLevel);
+			Assert.Equal(new[] { "Country:  (1 item) Sum = 4" }, Texts(sheet, 16));
+			Assert.Equal(new[] { null, "Dan", "4", "1/3/26", "" }, Texts(sheet, 19));
+			Assert.Equal(new[] { null, "", "Sum = 77", "", "" }, Texts(sheet, 22));
+			Assert.Equal(22, sheet.LastRowNum);
 		}
 
 		[Fact]

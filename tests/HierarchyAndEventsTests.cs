@@ -15,7 +15,6 @@ namespace UltraGridExcelExporter.Tests
 		{
 			UltraGrid grid = Grid(CustomersAndOrders());
 			UltraGridBand orders = grid.DisplayLayout.Bands[1];
-			orders.Indentation = 20;
 			orders.HeaderVisible = true;
 			grid.DisplayLayout.Bands[0].Columns["Id"].Hidden = true;
 
@@ -39,6 +38,9 @@ namespace UltraGridExcelExporter.Tests
 			Assert.Equal(0, sheet.GetRow(9).OutlineLevel);
 			Assert.False(sheet.GetRow(9).ZeroHeight);
 			Assert.Equal(9, sheet.LastRowNum);
+
+			orders.Indentation = 0;
+			Assert.Equal(new[] { "CustomerId", "Amount" }, Texts(Read(CreateExporter().Export(grid)), 4));
 		}
 
 		[Fact]
@@ -87,8 +89,8 @@ namespace UltraGridExcelExporter.Tests
 			};
 			ISheet formatted = Read(formatter.Export(Grid(CustomersAndOrders())));
 			Assert.Equal(new[] { "Id", "Name", "CustomerId", "Amount" }, formatsAsked);
-			Assert.Equal("0.00", formatted.GetRow(4).GetCell(1).CellStyle.GetDataFormatString());
-			Assert.Equal("20.00", Text(formatted, 5, 1));
+			Assert.Equal("0.00", formatted.GetRow(4).GetCell(2).CellStyle.GetDataFormatString());
+			Assert.Equal("20.00", Text(formatted, 5, 2));
 
 			UltraGrid hidden = Grid(CustomersAndOrders());
 			hidden.Rows[1].Hidden = true;

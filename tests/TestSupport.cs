@@ -149,16 +149,18 @@ namespace UltraGridExcelExporter.Tests
 		}
 
 		/// <summary>
-		/// Six orders of customers in two countries (DE: Ann 10, 30, 1; FR: Bob 20, Cid 5, Bob 7), in mixed order.
+		/// Seven orders of customers in two countries (DE: Ann 10, 30, 1; FR: Bob 20, Cid 5, Bob 7) and of one with no
+		/// country (Dan 4), in mixed order.
 		/// </summary>
 		internal static DataTable OrdersByCountry()
 		{
-			DataTable table = Orders("Ann", 10, "Bob", 20, "Ann", 30, "Cid", 5, "Bob", 7, "Ann", 1);
+			DataTable table = Orders("Ann", 10, "Bob", 20, "Dan", 4, "Ann", 30, "Cid", 5, "Bob", 7, "Ann", 1);
 			table.Columns.Add("Country", typeof(string));
 
 			foreach (DataRow row in table.Rows)
 			{
-				row["Country"] = (string)row["Customer"] == "Ann" ? "DE" : "FR";
+				string customer = (string)row["Customer"];
+				row["Country"] = customer == "Dan" ? (object)DBNull.Value : customer == "Ann" ? "DE" : "FR";
 			}
 
 			return table;
