@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Data;
+using System.Windows.Forms;
 
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
@@ -32,6 +33,7 @@ namespace Example
 			dataSet.Relations.Add("CustomerOrders", customers.Columns["Id"], orders.Columns["CustomerId"]);
 
 			UltraGrid grid = new UltraGrid();
+			grid.BindingContext = new BindingContext();
 			grid.DataSource = dataSet;
 			UltraGridBand orderBand = grid.DisplayLayout.Bands[1];
 			orderBand.Summaries.Add(SummaryType.Sum, orderBand.Columns["Amount"]);

@@ -95,12 +95,15 @@ namespace Infragistics.Win.UltraWinGrid
 
 	/// <summary>
 	/// A grid bound to a DataTable (one band) or a DataSet (band 0 is its first table; each DataRelation from a band's
-	/// table adds a child band).
+	/// table adds a child band). As the control does, it binds only once it has a binding context, which a grid off a
+	/// form must be given.
 	/// </summary>
 	public class UltraGrid : IGridDesignInfo
 	{
 		private RowsCollection rows;
 		private Hashtable dataRows = new Hashtable();
+		private BindingContext bindingContext;
+		private object dataSource;
 
 		public UltraGrid()
 		{
@@ -109,16 +112,21 @@ namespace Infragistics.Win.UltraWinGrid
 
 		public UltraGridLayout DisplayLayout { get; }
 
+		public BindingContext BindingContext
+		{
+			set
+			{
+				this.bindingContext = value;
+				this.Bind();
+			}
+		}
+
 		public object DataSource
 		{
 			set
 			{
-				this.DisplayLayout.Bands.Clear();
-				this.dataRows.Clear();
-				this.rows = null;
-
-				DataTable table = value as DataTable ?? ((DataSet)value).Tables[0];
-				this.AddBand(table, null, null);
+				this.dataSource = value;
+				this.Bind();
 			}
 		}
 
@@ -147,6 +155,19 @@ namespace Infragistics.Win.UltraWinGrid
 		{
 			exporter.BeginExport(this.DisplayLayout, this.Rows);
 			exporter.EndExport(!this.ExportRows(exporter, this.Rows));
+		}
+
+		private void Bind()
+		{
+			this.DisplayLayout.Bands.Clear();
+			this.dataRows.Clear();
+			this.rows = null;
+
+			if (this.bindingContext != null && this.dataSource != null)
+			{
+				DataTable table = this.dataSource as DataTable ?? ((DataSet)this.dataSource).Tables[0];
+				this.AddBand(table, null, null);
+			}
 		}
 
 		internal void InvalidateRows()

@@ -6,6 +6,7 @@ using System.Data;
 using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows.Forms;
 using Infragistics.Excel;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinGrid.ExcelExport;
@@ -104,7 +105,7 @@ namespace UltraGridExcelExporter.Tests
 
 		internal static UltraGrid Grid(object dataSource)
 		{
-			return new UltraGrid { DataSource = dataSource };
+			return new UltraGrid { BindingContext = new BindingContext(), DataSource = dataSource };
 		}
 
 		/// <summary>
